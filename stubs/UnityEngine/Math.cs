@@ -33,11 +33,12 @@ namespace UnityEngine
             float angle = System.MathF.Acos(Mathf.Clamp(Dot(a.normalized, b.normalized), -1, 1));
             float length = a.magnitude + (b.magnitude - a.magnitude) * t;
             if (angle < 1e-4f)
-                return (a + (b - a) * t).normalized * length;
+                return a + (b - a) * t;
             float sin = System.MathF.Sin(angle);
             return (a.normalized * (System.MathF.Sin((1 - t) * angle) / sin) + b.normalized * (System.MathF.Sin(t * angle) / sin)) * length;
         }
 
+        // For the host's display.
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 

@@ -59,6 +59,7 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
+        // The constructor, AddComponent, tag and activeSelf are for the host too.
         public string tag = "Untagged";
         public bool activeSelf { get; internal set; } = true;
         internal List<Component> components = new List<Component>();
