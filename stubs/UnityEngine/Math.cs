@@ -31,9 +31,9 @@ namespace UnityEngine
             if (t == 1)
                 return b;
             float angle = System.MathF.Acos(Mathf.Clamp(Dot(a.normalized, b.normalized), -1, 1));
-            float length = a.magnitude + (b.magnitude - a.magnitude) * t;
             if (angle < 1e-4f)
                 return a + (b - a) * t;
+            float length = a.magnitude + (b.magnitude - a.magnitude) * t;
             float sin = System.MathF.Sin(angle);
             return (a.normalized * (System.MathF.Sin((1 - t) * angle) / sin) + b.normalized * (System.MathF.Sin(t * angle) / sin)) * length;
         }
