@@ -90,7 +90,7 @@ public class PlanetoidController : ClickToTarget
             // A ring is added once spread passes lastRake+1 and removed once spread falls below
             // lastRake, leaving a one-unit band with no flicker. Ring n sits at size/2 + n/10,
             // e.g. 0.8 for the third ring of size 1.
-            while (spread > lastRake+1)
+            while (spread > lastRake+1 && lastRake < maxRakes)
                 AddRake((float)(lastRake+1) / 10);
 
             while (lastRake >= 1 && spread < lastRake)

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -155,13 +156,18 @@ public class GardenTests
     }
 
     [Fact]
-    public void RingsFollowWholeUnitsOfSpreadAndGoWithTheConnection()
+    public async Task RingsFollowWholeUnitsOfSpreadAndGoWithTheConnection()
     {
         scene.Frames(1);
         Garden(0).spread = 2.5f;
         scene.Frames(1);
         Assert.Equal(2, scene.Rings(Garden(0)));
         scene.Frames(90);
+        Assert.Equal(1, scene.Rings(Garden(0)));
+        Garden(0).maxRakes = 1;
+        Garden(0).spread = 2.5f;
+        // A full ring list must not hang the frame.
+        await Task.Run(() => scene.Frames(1)).WaitAsync(System.TimeSpan.FromSeconds(5));
         Assert.Equal(1, scene.Rings(Garden(0)));
 
         Garden(0).spread = 12;
