@@ -64,7 +64,7 @@ public class PlanetoidComponent : HoverTrigger
         Vector3 scaled = transform.position - planet.gameObject.transform.position;
 
         // Places the element 0.5 units from the garden centre along its current direction.
-        transform.position = planet.gameObject.transform.position + scaled.normalized * (5.0f/10.0f);
+        transform.position = planet.gameObject.transform.position + scaled.normalized * 0.5f;
     }
 
     // Set rotation to facing out of planet centre
