@@ -61,10 +61,10 @@ public class PlanetoidComponent : HoverTrigger
     // Set directly on surface
     public void SnapToPlanetoid(PlanetoidController planet)
     {
-        Vector3 scaled = transform.position - planet.gameObject.transform.position;
+        Vector3 offset = transform.position - planet.gameObject.transform.position;
 
         // Places the element 0.5 units from the garden centre along its current direction.
-        transform.position = planet.gameObject.transform.position + scaled.normalized * 0.5f;
+        transform.position = planet.gameObject.transform.position + offset.normalized * 0.5f;
     }
 
     // Set rotation to facing out of planet centre
