@@ -62,11 +62,11 @@ public class ClickToTarget : HoverTrigger {
                 // keep each other connected.
                 if (connectNumber == 0 || connectNumber > clickTarget.GetConnectNumber())
                 {
-                    PlanetoidController planeto = planetoid.GetComponent<PlanetoidController>();
+                    PlanetoidController planet = planetoid.GetComponent<PlanetoidController>();
 
                     // The neighbour's reach is half its size plus a tenth of its spread, e.g. size
                     // 1 and spread 5 give 1.0.
-                    if ((transform.position - planetoid.transform.position).magnitude <= (planeto.size / 2) + (planeto.spread / 10))
+                    if ((transform.position - planetoid.transform.position).magnitude <= (planet.size / 2) + (planet.spread / 10))
                     {
                         connected = true;
                         connectNumber = clickTarget.GetConnectNumber() + 1;
